@@ -168,7 +168,7 @@ public class CommonSoundPlayer : MonoBehaviour {
 	}
 	
 	public
-	bool playSE( string name, string TAG )
+	bool playSE( string name, string TAG = "" )
 	{
 		SeClipInfo com = null;
 		if( _clips.ContainsKey(name) ){ com = _clips[name]; }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class _ADspotID {
-	public static string YOSHIDA_TEST_DEVICE = "YOUR_TEST_DEVICE_ID";
+	public static string NORRETRA_TEST_DEVICE = "YOUR_TEST_DEVICE_ID";
 	public static bool FIVEtest = false;
 	public static bool ADMOBtest = false;
 	public static string AdjustAppToken = "YOUR_ADJUST_APP_TOKEN";
