@@ -10,7 +10,8 @@ using UnityEngine.SceneManagement;
 /// touches, the back key and waits. Usage: dotnet run --project example [--save DIR] [--log]
 /// </summary>
 public static class Program {
-	const string HELP = "commands: tap NAME | click | back | wait SECONDS | screen | quit";
+	const string HELP = "commands: tap NAME | click | back | wait SECONDS | screen | quit"
+		+ " | set wallPoints N | set shareCancel 0/1 | set noAd 0/1 | set storeFailure REASON";
 
 	public static int Main(string[] args) {
 		string save = Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
@@ -42,6 +43,7 @@ public static class Program {
 				else Console.WriteLine("wait SECONDS");
 				break;
 			case "screen": PrintScreen(); continue;
+			case "set": if (!Set(arg)) Console.WriteLine(HELP); continue;
 			case "quit": return 0;
 			default: Console.WriteLine(HELP); continue;
 			}
@@ -52,45 +54,65 @@ public static class Program {
 		return 0;
 	}
 
-	// Presses the active, interactable button of that name; one in sight wins over one inside a
-	// closed popup, and the latest made (drawn on top) over earlier ones.
+	// The host's inputs for the stand-ins: what the user does outside the game (earns points on the
+	// offer wall, cancels the share sheet), whether the ad networks have ads, how the store fails.
+	public static bool Set(string arg) {
+		string[] w = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		int n;
+		if (w.Length != 2 || !int.TryParse(w[1], out n) && w[0] != "storeFailure") return false;
+		switch (w[0]) {
+		case "wallPoints": TapjoyUnity.Tapjoy.HostEarnedPoints = n; return true;
+		case "shareCancel": SWorker.SocialWorker.HostCancel = n != 0; return true;
+		case "noAd":
+			AdfurikunMovieRewardUtility.HostNoAd = AdfurikunMovieInterstitialUtility.HostNoAd = n != 0;
+			GoogleMobileAds.Api.BannerView.HostNoAd = GoogleMobileAds.Api.InterstitialAd.HostNoAd = n != 0;
+			five.unity.FiveAdBridge.HostNoAd = n != 0;
+			return true;
+		case "storeFailure":
+			UnityEngine.Purchasing.PurchaseFailureReason r;
+			if (!Enum.TryParse(w[1], out r)) return false;
+			UnityEngine.Purchasing.StandardPurchasingModule.HostFailureReason = r;
+			return true;
+		}
+		return false;
+	}
+
+	// Presses the active, interactable button of that name that is in sight (not inside a closed
+	// popup); of several, the latest made, which is drawn on top.
 	public static bool Tap(string name) {
 		Button best = null;
-		bool bestSeen = false, found = false;
+		string why = "no button " + name;
 		foreach (GameObject o in EngineHost.AllObjects()) {
-			if (o.name != name || !o.activeInHierarchy || Ui.IsPrefab(o)) continue;
 			Button b = o.GetComponent<Button>();
-			if (b == null) continue;
-			found = true;
-			if (!b.interactable || !b.enabled) continue;
-			bool seen = Ui.Visible(o);
-			if (best == null || seen || !bestSeen) {
-				best = b;
-				bestSeen = seen;
-			}
+			if (o.name != name || b == null || !o.activeInHierarchy || Ui.IsPrefab(o)) continue;
+			if (!Ui.Visible(o)) { if (why.StartsWith("no")) why = "button " + name + " is inside a closed popup"; }
+			else if (!b.interactable || !b.enabled) why = "button " + name + " is not interactable";
+			else best = b;
 		}
 		if (best == null) {
-			Console.WriteLine(found ? "button " + name + " is not interactable" : "no button " + name);
+			Console.WriteLine(why);
 			return false;
 		}
-		if (!bestSeen) Console.WriteLine("(" + name + " is inside a closed popup)");
 		best.onClick.Invoke();
 		return true;
 	}
 
 	// The scene's name, then what is in sight: texts, sprites, open popups and buttons.
 	public static void PrintScreen() {
-		Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+		Console.WriteLine("screen: " + SceneManager.GetActiveScene().name);
 		foreach (GameObject o in EngineHost.AllObjects()) {
 			if (!Ui.Visible(o)) continue;
 			Animator a = o.GetComponent<Animator>();
 			if (a != null && a.GetBool("open")) Console.WriteLine("  popup " + o.name);
+			// Texts and pictures by "parent/name" (several share a name, as the actor slots' "Body").
+			Transform p = o.transform.parent;
+			string path = p == null || p.parent == null ? o.name : p.name + "/" + o.name;
 			Text t = o.GetComponent<Text>();
 			if (t != null && t.enabled && !string.IsNullOrEmpty(t.text)) {
-				Console.WriteLine("  text " + o.name + ": " + t.text.Replace("\n", " | "));
+				Console.WriteLine("  text " + path + ": " + t.text.Replace("\n", " | "));
 			}
 			Image i = o.GetComponent<Image>();
-			if (i != null && i.enabled && i.sprite != null) Console.WriteLine("  image " + o.name + ": " + i.sprite.name);
+			if (i != null && i.enabled && i.sprite != null) Console.WriteLine("  image " + path + ": " + i.sprite.name);
 			Button b = o.GetComponent<Button>();
 			if (b != null) Console.WriteLine("  button " + o.name + (b.interactable ? string.Empty : " (not interactable)"));
 		}

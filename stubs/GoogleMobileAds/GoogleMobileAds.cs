@@ -61,7 +61,6 @@ namespace GoogleMobileAds.Api
 			EventHandler<AdFailedToLoadEventArgs> failed)
 		{
 			if (noAd) {
-				Debug.Log("[AdMob] no fill: " + unitId);
 				if (failed != null) failed(sender, new AdFailedToLoadEventArgs { Message = "No fill" });
 				return false;
 			}
