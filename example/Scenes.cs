@@ -186,6 +186,11 @@ public static class Scenes {
 		p = t._popupMessage = Popup("PopupMessage", c);
 		t._popupMessageText = Txt("PopupMessageText", p, "", 700);
 		Btn("closePopupMessage", p, t.closePopupMessage);
+
+		// The settings panel's texts (BGM switch and the player's name).
+		localizeSetting s = Add<localizeSetting>(p = Popup("SettingPopup", c));
+		s._bgmText = Txt("BgmText", p); s._SettingNameTitle = Txt("SettingNameTitle", p);
+		s._placeHolderLast = Txt("PlaceholderLast", p); s._placeHolderFirst = Txt("PlaceholderFirst", p);
 	}
 
 	public static void Shop() {
