@@ -96,21 +96,8 @@ public class ScriptUnit {
 
 	// 子孫から名前で探す（非表示も含む）
 	static GameObject child(GameObject parent, string name) {
-		if (parent == null) {
-			return null;
-		}
-		Transform t = parent.transform;
-		for (int n = 0; n < t.childCount; ++n) {
-			GameObject c = t.GetChild(n).gameObject;
-			if (c.name.Equals(name)) {
-				return c;
-			}
-			GameObject r = child(c, name);
-			if (r != null) {
-				return r;
-			}
-		}
-		return null;
+		Transform t = Utility.getChildComponent<Transform>(parent, name);
+		return (t == null) ? null : t.gameObject;
 	}
 
 	static void show(GameObject obj, string image) {
