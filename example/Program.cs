@@ -44,13 +44,15 @@ public static class Program {
 				break;
 			case "screen": PrintScreen(); continue;
 			case "set": if (!Set(arg)) Console.WriteLine(HELP); continue;
-			case "quit": return 0;
+			case "quit": Application.Quit(); return 0;
 			default: Console.WriteLine(HELP); continue;
 			}
 			// A few frames, so the input takes effect before the next command.
 			EngineHost.Run(0.2f);
 		}
 		if (EngineHost.QuitRequested) Console.WriteLine("quit");
+		// The app is closed as a phone closes it: OnApplicationQuit runs and PlayerPrefs are written.
+		else Application.Quit();
 		return 0;
 	}
 
