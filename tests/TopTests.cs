@@ -212,6 +212,6 @@ public class TopTests {
 		typeof(TapjoyUnity.Tapjoy).GetProperty("IsConnected").SetValue(null, false);
 		Harness.Boot(Scenes.First);
 		Assert.True(TapjoyUnity.Tapjoy.IsConnected);
-		Assert.Equal("", new TapjoyUnity.TapjoyCallbacksSample().GetFyberUserId());
+		Assert.Contains("Log: [Tapjoy] user id: \"\"", EngineHost.Log);
 	}
 }

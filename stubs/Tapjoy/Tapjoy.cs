@@ -119,8 +119,13 @@ namespace TapjoyUnity.Internal
 {
 	public static class ApiBindingAndroid
 	{
+		// Before connecting, the plugin asks the game's runtime callbacks (its TapjoyRuntimeCallbacks subclass) for the user id.
 		public static void Install()
 		{
+			foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+				foreach (Type t in a.GetTypes())
+					if (t.IsSubclassOf(typeof(TapjoyRuntimeCallbacks)) && !t.IsAbstract)
+						Debug.Log("[Tapjoy] user id: \"" + ((TapjoyRuntimeCallbacks)Activator.CreateInstance(t)).GetFyberUserId() + "\"");
 			Tapjoy.Connect();
 		}
 	}
