@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -68,14 +67,14 @@ public class _MyCache : MonoBehaviour {
 	//	キャッシュに無い名前なら画像は外れる
 	public void setImage(GameObject obj, string name)
 	{
-		obj.GetComponent<Image>().sprite = getSprite(name);
+		Utility.setComponentImage(obj, getSprite(name));
 	}
 
 	//	w x h に収まるよう縦横比を保って大きさを合わせる
 	public void setImageRange(GameObject obj, string name, float w, float h)
 	{
+		setImage(obj, name);
 		Sprite sprite = getSprite(name);
-		obj.GetComponent<Image>().sprite = sprite;
 		if( null == sprite ){ return; }
 		float sw = sprite.rect.width;
 		float sh = sprite.rect.height;

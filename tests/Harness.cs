@@ -15,8 +15,6 @@ public static class Harness {
 	// seed: PlayerPrefs lines "type:key=value" (type i, f or s).
 	public static void Boot(string scene, params string[] seed) {
 		EngineHost.Reset();
-		EngineHost.Log.Clear();
-		EngineHost.Errors.Clear();
 		Save = Path.Combine(Path.GetTempPath(), "game_test_" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Save);
 		if (seed.Length > 0) File.WriteAllLines(Path.Combine(Save, "PlayerPrefs.txt"), seed);
