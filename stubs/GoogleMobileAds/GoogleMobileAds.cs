@@ -26,30 +26,21 @@ namespace GoogleMobileAds.Api
 		public string Message { get; set; }
 	}
 
+	// Test devices only matter to a real network, so the request keeps none.
 	public class AdRequest
 	{
 		public const string TestDeviceSimulator = "SIMULATOR";
 
-		public List<string> TestDevices { get; private set; }
-
-		AdRequest(List<string> testDevices)
-		{
-			TestDevices = testDevices;
-		}
-
 		public class Builder
 		{
-			readonly List<string> _testDevices = new List<string>();
-
 			public Builder AddTestDevice(string deviceId)
 			{
-				_testDevices.Add(deviceId);
 				return this;
 			}
 
 			public AdRequest Build()
 			{
-				return new AdRequest(new List<string>(_testDevices));
+				return new AdRequest();
 			}
 		}
 	}
@@ -79,9 +70,7 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
 		public string AdUnitId { get; private set; }
-		public bool IsLoaded { get; private set; }
-		public bool IsShown { get; private set; }
-		public bool IsDestroyed { get; private set; }
+		bool _destroyed;
 
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
 		{
@@ -90,25 +79,22 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request)
 		{
-			if (IsDestroyed) return;
-			IsLoaded = AdNetwork.Answer(this, HostNoAd, AdUnitId, OnAdLoaded, OnAdFailedToLoad);
+			if (_destroyed) return;
+			AdNetwork.Answer(this, HostNoAd, AdUnitId, OnAdLoaded, OnAdFailedToLoad);
 		}
 
+		// Nothing is drawn, so showing and hiding the blank banner change nothing.
 		public void Show()
 		{
-			IsShown = !IsDestroyed;
 		}
 
 		public void Hide()
 		{
-			IsShown = false;
 		}
 
 		public void Destroy()
 		{
-			IsShown = false;
-			IsLoaded = false;
-			IsDestroyed = true;
+			_destroyed = true;
 		}
 	}
 
