@@ -11,14 +11,13 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public partial class AsyncOperation : YieldInstruction { public bool isDone => true; }
+	public partial class AsyncOperation { public bool isDone => true; }
 	public partial class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
 	public partial class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } }
 
 	// Resources.Load("a/b") reads <ResourcesPath>/a/b.<any extension> (case-insensitive).
 	public static partial class Resources
 	{
-		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 		public static Object Load(string path, Type type) => AssetFiles.Load(EngineHost.ResourcesPath, path, type);
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { asset = Load(path, typeof(T)) };
@@ -36,7 +35,6 @@ namespace UnityEngine
 			return null;
 		}
 		public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
-		public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
 		public Object LoadAsset(string name, Type type) => AssetFiles.Load(_dir, name, type);
 		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => new AssetBundleRequest { asset = LoadAsset(name, typeof(T)) };
 	}
@@ -79,11 +77,9 @@ namespace UnityEngine
 	public partial class TextAsset : Object
 	{
 		byte[] _bytes;
-		public TextAsset(string text) { _bytes = Encoding.UTF8.GetBytes(text ?? string.Empty); }
 		internal TextAsset(byte[] bytes) { _bytes = bytes; }
 		public byte[] bytes => _bytes;
 		public string text => Encoding.UTF8.GetString(_bytes).TrimStart('\uFEFF');
-		public override string ToString() => text;
 	}
 
 	public partial class AudioClip : Object
@@ -117,7 +113,6 @@ namespace UnityEngine
 		float _end = -1f;
 		bool _looping;
 		public bool isPlaying => _looping || Time.time < _end;
-		public void Play() => Play(0UL);
 		public void Play(ulong delay) { if (clip != null) { _looping = loop; Played(clip); } }
 		public void PlayOneShot(AudioClip clip) { if (clip != null) Played(clip); }
 		public void Stop() { _looping = false; _end = -1f; }
@@ -148,7 +143,6 @@ namespace UnityEngine
 			height = d[20] << 24 | d[21] << 16 | d[22] << 8 | d[23];
 			return true;
 		}
-		public byte[] EncodeToPNG() => Png(width, height);
 
 		// A blank (black, 1-bit grey) PNG of the given size.
 		internal static byte[] Png(int w, int h)
@@ -175,13 +169,12 @@ namespace UnityEngine
 
 	public partial class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture?.name ?? string.Empty };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect, name = texture?.name ?? string.Empty };
 	}
 
 	// Calls the C# stand-in class whose full name is the Java class name (public static methods, matched by name and argument count).
-	public partial class AndroidJavaObject : IDisposable
+	public partial class AndroidJavaObject
 	{
 		internal Type _type;
 		public void CallStatic(string methodName, params object[] args) => Invoke(methodName, args);
@@ -190,7 +183,6 @@ namespace UnityEngine
 			object r = Invoke(methodName, args);
 			return r == null ? default(T) : r is T t ? t : (T)Convert.ChangeType(r, typeof(T), CultureInfo.InvariantCulture);
 		}
-		public void Dispose() { }
 		object Invoke(string name, object[] args)
 		{
 			if (_type == null) return null;

@@ -7,9 +7,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	[AttributeUsage(AttributeTargets.Field)] public partial class SerializeField : Attribute { }
-
 	public partial class Object
 	{
 		static int _nextId;
@@ -17,28 +14,15 @@ namespace UnityEngine
 		internal bool _destroyed;
 		string _name = string.Empty;
 		public virtual string name { get => _name; set => _name = value; }
-		public int GetInstanceID() => _id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		// Unity's fake null: a destroyed object compares equal to null.
 		static bool IsNull(Object o) => ReferenceEquals(o, null) || o._destroyed;
 		public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => !IsNull(o);
 		public override bool Equals(object o) => o is Object x ? this == x : o is null && _destroyed;
 		public override int GetHashCode() => _id;
 
-		// Inside a frame the object goes at the frame's end, outside at once.
-		public static void Destroy(Object obj)
-		{
-			if (IsNull(obj) || obj is Transform) return;
-			if (EngineHost._inTick) EngineHost._toDestroy.Add(obj); else DestroyImmediate(obj);
-		}
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsNull(obj)) return;
-			if (obj is GameObject g) g.DestroyNow(); else if (obj is Component c) c.DestroyNow(); else obj._destroyed = true;
-		}
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject g = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -50,13 +34,10 @@ namespace UnityEngine
 			? EngineHost._objects.Where(g => g.activeInHierarchy).Cast<T>().ToArray()
 			: EngineHost._components.Where(c => !c._destroyed && c.gameObject.activeInHierarchy).OfType<T>().ToArray();
 
-		public static Object Instantiate(Object original) => Clone(original, null);
-		public static Object Instantiate(Object original, Transform parent) => Clone(original, parent);
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
+		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original);
 
 		// Deep copy of the hierarchy; references into it are remapped to the copies; Awake runs on the active copies.
-		static Object Clone(Object original, Transform parent)
+		static Object Clone(Object original)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -65,13 +46,12 @@ namespace UnityEngine
 			GameObject root = CloneTree(src, map);
 			root.name = src.name + "(Clone)";
 			foreach (var p in map.ToArray()) if (p.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)p.Value, map);
-			if (parent != null) root.transform.SetParent(parent, false);
 			root.WakeTree();
 			return original is Component ? (Object)map[original] : root;
 		}
 		static GameObject CloneTree(GameObject s, Dictionary<object, object> map)
 		{
-			var d = new GameObject(s.name) { _activeSelf = s._activeSelf, tag = s.tag };
+			var d = new GameObject(s.name) { _activeSelf = s._activeSelf };
 			map[s] = d;
 			map[s.transform] = d.transform;
 			d.transform.CopyFrom(s.transform);
@@ -79,13 +59,13 @@ namespace UnityEngine
 			foreach (Transform ch in s.transform._children) CloneTree(ch.gameObject, map).transform.SetParent(d.transform, false);
 			return d;
 		}
-		// Like Unity's serializer: engine types copy every field, scripts their public and [SerializeField] ones.
+		// Like Unity's serializer: engine types copy every field, scripts their public ones.
 		static void CopyFields(Component s, Component d, Dictionary<object, object> map)
 		{
 			for (Type t = s.GetType(); t != typeof(Object); t = t.BaseType)
 				if (t != typeof(MonoBehaviour) && t != typeof(Component))
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (t.Assembly == typeof(Object).Assembly || (f.IsPublic && ((int)f.Attributes & 0x80) == 0) || f.IsDefined(typeof(SerializeField), false))
+						if (t.Assembly == typeof(Object).Assembly || (f.IsPublic && ((int)f.Attributes & 0x80) == 0))
 							f.SetValue(d, Remap(f.GetValue(s), map));
 			d.OnCloned();
 		}
@@ -113,9 +93,7 @@ namespace UnityEngine
 		internal bool _activeSelf = true, _keep;
 		internal readonly List<Component> _components = new List<Component>();
 		Transform _transform;
-		public string tag { get; set; } = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -176,15 +154,12 @@ namespace UnityEngine
 			EngineHost._objects.Remove(this);
 		}
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		// Calls the method (public or not) on every MonoBehaviour of this object that has it.
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void SendMessage(string methodName, object value)
 		{
 			bool any = false;
 			foreach (MonoBehaviour b in GetComponents<MonoBehaviour>()) any |= b.Call(methodName, value, true);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
+			if (!any) Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
 		}
 
 		// Active objects only; "a/b" walks down from an object named a ("/a/b": a is a root).
@@ -211,13 +186,8 @@ namespace UnityEngine
 		public GameObject gameObject => _go;
 		public Transform transform => _go.transform;
 		public override string name { get => _go != null ? _go.name : base.name; set { if (_go != null) _go.name = value; else base.name = value; } }
-		public string tag { get => _go.tag; set => _go.tag = value; }
 		public T GetComponent<T>() => _go.GetComponent<T>();
 		public T[] GetComponents<T>() => _go.GetComponents<T>();
-		public T GetComponentInChildren<T>() => _go.GetComponentInChildren<T>();
-		public void SendMessage(string methodName) => _go.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => _go.SendMessage(methodName, value);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => _go.SendMessage(methodName, value, options);
 
 		internal virtual void OnCloned() { }
 		internal void DestroyNow()
@@ -281,31 +251,15 @@ namespace UnityEngine
 			Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
 			return null;
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine._done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in EngineHost._routines) if (c._owner == this && c._root == routine) c._done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in EngineHost._routines) if (ReferenceEquals(c._owner, this)) c._done = true; }
-		public void Invoke(string methodName, float time) => EngineHost.StartRoutine(this, InvokeLater(methodName, time));
-		IEnumerator InvokeLater(string m, float t)
-		{
-			yield return new WaitForSeconds(t);
-			if (!Call(m, null, false)) Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + m + " couldn't be called.");
-		}
 	}
 
-	public partial class YieldInstruction { }
-	public partial class WaitForEndOfFrame : YieldInstruction { }
-	public partial class WaitForSeconds : YieldInstruction
-	{
-		internal float _seconds;
-		public WaitForSeconds(float seconds) { _seconds = seconds; }
-	}
-	public partial class Coroutine : YieldInstruction
+	public partial class WaitForEndOfFrame { }
+	public partial class Coroutine
 	{
 		internal MonoBehaviour _owner;
-		internal IEnumerator _root;
 		internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
 		internal object _wait;
-		internal float _until;
 		internal int _frame;
 		internal bool _inEof, _done;
 		internal Coroutine() { }
@@ -320,8 +274,7 @@ namespace UnityEngine
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
 		// World position: the parents' local positions added up (no rotation or scale).
 		public Vector3 position { get => _parent == null ? localPosition : _parent.position + localPosition; set => localPosition = _parent == null ? value : value - _parent.position; }
-		public Quaternion rotation { get => localRotation; set => localRotation = value; }
-		public Transform parent { get => _parent; set => SetParent(value); }
+		public Transform parent => _parent;
 		public Transform root => _parent == null ? this : _parent.root;
 		public int childCount => _children.Count;
 		public Transform GetChild(int index) => _children[index];
@@ -354,8 +307,6 @@ namespace UnityEngine
 	public partial class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		public Rect rect => new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y);
 		internal override void CopyFrom(Transform s) { base.CopyFrom(s); sizeDelta = ((RectTransform)s).sizeDelta; }
 	}
 }

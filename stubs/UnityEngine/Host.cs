@@ -11,11 +11,10 @@ using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
-	public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
+	public enum RuntimeInitializeLoadType { AfterSceneLoad }
 	[AttributeUsage(AttributeTargets.Method)]
 	public partial class RuntimeInitializeOnLoadMethodAttribute : Attribute
 	{
-		public RuntimeInitializeOnLoadMethodAttribute() { }
 		public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
 	}
 
@@ -24,7 +23,6 @@ namespace UnityEngine
 		internal static readonly List<GameObject> _objects = new List<GameObject>();
 		internal static readonly List<Component> _components = new List<Component>();
 		internal static readonly List<Coroutine> _routines = new List<Coroutine>();
-		internal static readonly List<Object> _toDestroy = new List<Object>();
 		internal static readonly List<MonoBehaviour> _pendingWake = new List<MonoBehaviour>();
 		internal static readonly List<string> _shots = new List<string>();
 		static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
@@ -37,8 +35,8 @@ namespace UnityEngine
 		static string _resources, _streaming, _save;
 
 		// Default: src/Resources and src/StreamingAssets of the first folder above the program or the current directory that has src/Resources.
-		public static string ResourcesPath { get => _resources ??= FindSrc("Resources"); set => _resources = value; }
-		public static string StreamingAssetsPath { get => _streaming ??= FindSrc("StreamingAssets"); set => _streaming = value; }
+		public static string ResourcesPath => _resources ??= FindSrc("Resources");
+		public static string StreamingAssetsPath => _streaming ??= FindSrc("StreamingAssets");
 		// Default: $GAME_SAVE_DIR, else <temp>/game_save.
 		public static string PersistentDataPath
 		{
@@ -96,10 +94,9 @@ namespace UnityEngine
 		public static void Click() => _clickNext = true;
 		public static void PressKey(KeyCode key) => _keysNext.Add(key);
 		public static void Run(float seconds) { for (int i = Math.Max(1, (int)Math.Round(seconds * 60f)); i > 0; i--) Tick(); }
-		public static void Pause(bool paused) { foreach (MonoBehaviour b in Live()) if (b.Runnable) b.Call("OnApplicationPause", paused, true); }
 		static MonoBehaviour[] Live() => _components.OfType<MonoBehaviour>().ToArray();
 
-		// One frame of 1/60 s: input, Start, Update, coroutines, LateUpdate, OnPostRender, end-of-frame coroutines, screenshots, destroys, scene load.
+		// One frame of 1/60 s: input, Start, Update, coroutines, LateUpdate, OnPostRender, end-of-frame coroutines, screenshots, scene load.
 		public static void Tick()
 		{
 			_inTick = true;
@@ -121,7 +118,6 @@ namespace UnityEngine
 				Resume(true);
 				foreach (string f in _shots) File.WriteAllBytes(Path.Combine(Application.persistentDataPath, f), Texture2D.Png(Screen.width, Screen.height));
 				_shots.Clear();
-				while (_toDestroy.Count > 0) { Object[] d = _toDestroy.ToArray(); _toDestroy.Clear(); foreach (Object o in d) Object.DestroyImmediate(o); }
 			}
 			finally { _inTick = _inEof = false; }
 			if (_pendingScene != null) { string s = _pendingScene; _pendingScene = null; LoadNow(s); }
@@ -131,7 +127,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in _objects.ToArray()) if (g.transform._parent == null) g.DestroyNow();
-			_objects.Clear(); _components.Clear(); _routines.Clear(); _toDestroy.Clear(); _pendingWake.Clear(); _shots.Clear(); _keysNext.Clear();
+			_objects.Clear(); _components.Clear(); _routines.Clear(); _pendingWake.Clear(); _shots.Clear(); _keysNext.Clear();
 			_pendingScene = null; _activeScene = string.Empty; _frame = 0; _initRan = _clickNext = Input._down = QuitRequested = false; Screen.orientation = ScreenOrientation.LandscapeLeft;
 			Input._keys.Clear(); PlayerPrefs._data = null; LastOpenedURL = null;
 			Log.Clear(); Errors.Clear(); PlayedClips.Clear();
@@ -151,7 +147,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var c = new Coroutine { _owner = owner, _root = routine };
+			var c = new Coroutine { _owner = owner };
 			c._stack.Push(routine);
 			_routines.Add(c);
 			Step(c);
@@ -172,18 +168,16 @@ namespace UnityEngine
 				c._wait = top.Current;
 				c._frame = _frame;
 				c._inEof = _inEof;
-				if (c._wait is WaitForSeconds w) c._until = Time.time + w._seconds;
 				break;
 			}
 		}
-		// yield null, WaitForSeconds and others resume in a later frame after Update; WaitForEndOfFrame at the end of the frame.
+		// yield null and others resume in a later frame after Update; WaitForEndOfFrame at the end of the frame.
 		static void Resume(bool endOfFrame)
 		{
 			foreach (Coroutine c in _routines.ToArray())
 			{
 				object w = c._wait;
 				if (c._done || endOfFrame != w is WaitForEndOfFrame || (endOfFrame ? c._frame == _frame && c._inEof : c._frame >= _frame)) continue;
-				if ((w is WaitForSeconds && Time.time < c._until) || (w is Coroutine other && !other._done)) continue;
 				Step(c);
 			}
 			_routines.RemoveAll(c => c._done || c._owner == null);
@@ -202,7 +196,6 @@ namespace UnityEngine
 	public static partial class Debug
 	{
 		public static void Log(object message) => EngineHost.Write("Log", message);
-		public static void LogWarning(object message) => EngineHost.Write("Warning", message);
 		public static void LogError(object message) => EngineHost.Write("Error", message);
 		public static void LogException(Exception exception) => EngineHost.Write("Exception", exception);
 	}
@@ -211,10 +204,9 @@ namespace UnityEngine
 	{
 		public static float time => EngineHost._frame / 60f;
 		public static float deltaTime => 1f / 60f;
-		public static int frameCount => EngineHost._frame;
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319, Mouse0 = 323 }
+	public enum KeyCode { Escape = 27 }
 
 	// Set by the host for the next frame: EngineHost.Click / PressKey.
 	public static partial class Input
@@ -222,12 +214,10 @@ namespace UnityEngine
 		internal static bool _down;
 		internal static HashSet<KeyCode> _keys = new HashSet<KeyCode>();
 		public static bool GetMouseButtonDown(int button) => button == 0 && _down;
-		public static bool GetMouseButton(int button) => button == 0 && _down;
 		public static bool GetKeyDown(KeyCode key) => _keys.Contains(key);
-		public static Vector3 mousePosition => new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+	public enum ScreenOrientation { LandscapeLeft = 3 }
 	public static partial class Screen
 	{
 		public static int width = 1920, height = 1080;
@@ -235,15 +225,11 @@ namespace UnityEngine
 		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
 	}
 
-	public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 	public static partial class Application
 	{
 		public static string bundleIdentifier = "com.example.game";
-		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static bool isEditor => false;
 		public static string persistentDataPath => Directory.CreateDirectory(EngineHost.PersistentDataPath).FullName;
 		public static string streamingAssetsPath => EngineHost.StreamingAssetsPath;
-		public static string dataPath => Path.GetDirectoryName(EngineHost.ResourcesPath);
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); EngineHost.LastOpenedURL = url; }
 		// Calls OnApplicationQuit and saves PlayerPrefs, as closing the app would; the host stops on QuitRequested.
 		public static void Quit()
@@ -290,11 +276,7 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue = 0f) => float.TryParse(Get(key, 'f'), NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
 		public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
-		public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
 		public static void SetString(string key, string value) => Set(key, 's', value);
-		public static bool HasKey(string key) => Data.ContainsKey(key);
-		public static void DeleteKey(string key) => Data.Remove(key);
-		public static void DeleteAll() => Data.Clear();
 		public static void Save() => File.WriteAllText(FilePath, string.Concat(Data.Select(p => p.Value.type + ":" + Escape(p.Key) + "=" + Escape(p.Value.value) + "\n")), new UTF8Encoding(false));
 	}
 }

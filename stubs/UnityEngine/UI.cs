@@ -8,7 +8,6 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	public abstract partial class UnityEventBase
 	{
@@ -20,26 +19,17 @@ namespace UnityEngine.Events
 	public partial class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) => _calls.Add(call);
-		public void RemoveListener(UnityAction call) => _calls.Remove(call);
 		public void Invoke() { foreach (var a in Calls<UnityAction>()) a(); }
 	}
 	public partial class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) => _calls.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => _calls.Remove(call);
 		public void Invoke(T0 arg0) { foreach (var a in Calls<UnityAction<T0>>()) a(arg0); }
 	}
 	public partial class UnityEvent<T0, T1> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1> call) => _calls.Add(call);
-		public void RemoveListener(UnityAction<T0, T1> call) => _calls.Remove(call);
 		public void Invoke(T0 arg0, T1 arg1) { foreach (var a in Calls<UnityAction<T0, T1>>()) a(arg0, arg1); }
-	}
-	public partial class UnityEvent<T0, T1, T2> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2> call) => _calls.Add(call);
-		public void RemoveListener(UnityAction<T0, T1, T2> call) => _calls.Remove(call);
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (var a in Calls<UnityAction<T0, T1, T2>>()) a(arg0, arg1, arg2); }
 	}
 }
 
@@ -49,7 +39,6 @@ namespace UnityEngine.UI
 	{
 		public Color color { get; set; } = Color.white;
 		public RectTransform rectTransform => transform as RectTransform;
-		public virtual void SetNativeSize() { }
 	}
 
 	public partial class Text : Graphic
@@ -63,18 +52,17 @@ namespace UnityEngine.UI
 	public partial class Image : Graphic
 	{
 		public Sprite sprite { get; set; }
-		public override void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height); }
+		public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height); }
 	}
 
 	public partial class Selectable : MonoBehaviour { public bool interactable { get; set; } = true; }
 
 	public partial class Button : Selectable
 	{
-		public partial class ButtonClickedEvent : Events.UnityEvent { }
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public Events.UnityEvent onClick { get; } = new Events.UnityEvent();
 	}
 
-	public partial class InputField : Selectable { public string text { get; set; } = string.Empty; }
+	public partial class InputField : Selectable { }
 	public partial class ScrollRect : MonoBehaviour { public float verticalNormalizedPosition { get; set; } = 1f; }
 	public partial class GridLayoutGroup : MonoBehaviour { public Vector2 cellSize { get; set; } = new Vector2(100f, 100f); }
 }
