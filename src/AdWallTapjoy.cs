@@ -22,6 +22,7 @@ public class AdWallTapjoy : _Ad_Interface{
     public override void Destroy(){
         Tapjoy.OnConnectSuccess -= HandleOnConnectSuccess;
         Tapjoy.OnConnectFailure -= HandleOnConnectFailure;
+        Tapjoy.OnEarnedCurrency -= HandleOnEarnedCurrency;
         Tapjoy.OnGetCurrencyBalanceResponse -= HandleOnGetCurrencyBalanceResponse;
         Tapjoy.OnGetCurrencyBalanceResponseFailure -= HandleOnGetCurrencyBalanceResponseFailure;
         Tapjoy.OnSpendCurrencyResponse -= HandleOnSpendCurrencyResponse;

@@ -200,6 +200,7 @@ public class CommonSoundPlayer : MonoBehaviour {
 		};
 		
 		_seSource.loop = false;
+		_seSource.clip = com.clip;	//	removeSeが鳴っている物を判別できるように
 		_seSource.PlayOneShot( com.clip );
 		//	今鳴ってるやつのTAG
 		_currentSeTAG = TAG;

@@ -10,13 +10,13 @@ public class _AdSupport : MonoBehaviour
 	private static float lastVal;
 	private static float timer = 0;
 	/// <summary>
-	/// Scale is relative to 160 dpi, so 480 dpi gives 3. It is re-read at most once a second.
+	/// Scale is relative to 160 dpi, so 480 dpi gives 3. It is read on the first call, then re-read at most once a second.
 	/// </summary>
 	public static
 	float getScreenScale()
 	{
 		//	1秒毎に取り直し
-		if( 1f < (Time.time - timer) )
+		if( 0 == lastVal || 1f < (Time.time - timer) )
 		{
 			timer = Time.time;
 			lastVal = getScreenScaleNative();

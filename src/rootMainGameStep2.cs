@@ -25,13 +25,13 @@ public class rootMainGameStep2 : MonoBehaviour {
 			int saveCapter = gbl.GET_REACH_CAPTER(info.actorName);
             // Progress only moves forward. A new chapter resets the saved script number to 0, and
             // then the higher script number is kept. For example, a save at chapter 2 script 5
-            // that enters chapter 3 script 1 becomes 3/1.
+            // that enters chapter 3 script 1 becomes 3/1. Replaying an earlier chapter changes nothing.
             if (saveCapter < info.capterNumber) {
                 global::_Global.Instance.SET_REACH_CAPTER(info.actorName, info.capterNumber);
                 global::_Global.Instance.SET_REACH_SCRIPT_NUMBER(info.actorName, 0);
 			}
             int saveNum = gbl.GET_REACH_SCRIPT_NUMBER(info.actorName);
-            if (saveNum < info.scriptNumber) {
+            if (saveCapter <= info.capterNumber && saveNum < info.scriptNumber) {
                 global::_Global.Instance.SET_REACH_SCRIPT_NUMBER(info.actorName, info.scriptNumber);
 			}
  

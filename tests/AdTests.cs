@@ -52,6 +52,13 @@ public class AdTests {
 		Harness.NoErrors();
 	}
 
+	[Fact]
+	public void AdMobBannerIsScaledInTheFirstSecond() {
+		Harness.Boot(Scenes.First, Harness.Actor());
+		Open(M.openAdPattern1, 0);
+		Assert.Equal((int)(AdSize.MediumRectangle.Width * Screen.dpi / 160f), M.getCurrentWidth());
+	}
+
 	[Theory]
 	[InlineData(1, true)]
 	[InlineData(0, false)]

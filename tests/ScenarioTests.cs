@@ -50,6 +50,7 @@ public class ScenarioTests : System.IDisposable {
 	[Theory]
 	[InlineData("蓮,3,1", 2, 5, 3, 1, "MainGame")] // a new chapter restarts the episode count
 	[InlineData("蓮,2,1", 3, 4, 3, 4, "MainGame")] // never backwards
+	[InlineData("蓮,2,5", 3, 1, 3, 1, "MainGame")] // replaying an earlier chapter leaves the furthest alone
 	[InlineData(",0,0", 0, 0, 0, 0, "story")] // prologue: firstScene
 	public void Step2KeepsReachForwardOnly(string pos, int rc, int rs, int c, int s, string scene) {
 		Harness.Boot("MainGameStep1", Harness.Actor("i:REACH_CAPTER_蓮=" + rc, "i:REACH_SCRIPT_NUMBER_蓮=" + rs));
