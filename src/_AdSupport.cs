@@ -8,7 +8,7 @@ public class _AdSupport : MonoBehaviour
 		return Screen.dpi/160f;
 	}
 	private static float lastVal;
-	private static float timer = 0;
+	private static float timer = float.NegativeInfinity;
 	/// <summary>
 	/// Scale is relative to 160 dpi, so 480 dpi gives 3. It is read on the first call, then re-read at most once a second.
 	/// </summary>
@@ -16,7 +16,7 @@ public class _AdSupport : MonoBehaviour
 	float getScreenScale()
 	{
 		//	1秒毎に取り直し
-		if( 0 == lastVal || 1f < (Time.time - timer) )
+		if( 1f < (Time.time - timer) )
 		{
 			timer = Time.time;
 			lastVal = getScreenScaleNative();
