@@ -309,7 +309,7 @@ public class AdBannerFIVE : _Ad_Interface {
 				
 				
 				//★sound汎用化処理
-				FIVEbanner.EnableSound((_Global.Instance.getBgmVolume() == 0)?false:true);
+				FIVEbanner.EnableSound(_Global.Instance.getBgmVolume() != 0);
 				
 				
 				

@@ -26,7 +26,7 @@ public class CommonMenuScript : MonoBehaviour {
 		// what lets it be found next time.
 		GameObject O = GameObject.Find ("__AppEndPopup");
 		if( null == O ){
-			O = (GameObject)GameObject.Instantiate(appEndPopup);
+			O = GameObject.Instantiate(appEndPopup);
 			O.name = "__AppEndPopup";
 		}
 

@@ -29,7 +29,7 @@ public class rirekiLayout : MonoBehaviour {
 		for (int n = 0; n < total; n++) {
 			// Ten lines go into each Text object: lines 0-9 go to "RirekiText (0)", lines 10-19 to
 			// "RirekiText (1)", and so on.
-			int splitIndex = n / (int)10;
+			int splitIndex = n / 10;
 			string name = "RirekiText (" + splitIndex + ")";
 			if (splitIndex != splitCounter)
 			{
@@ -54,7 +54,7 @@ public class rirekiLayout : MonoBehaviour {
 				}
 			}
 			if (null == group) {
-				group = (GameObject)Object.Instantiate(_rirekiText);
+				group = Object.Instantiate(_rirekiText);
 				group.SetActive(true);
 				group.transform.SetParent(this.transform);
 				group.name = name;
@@ -74,7 +74,7 @@ public class rirekiLayout : MonoBehaviour {
 		}
 
 		// The content height is the sum of all group heights. The width is fixed at 833.
-		var rectTransform = this.GetComponent<RectTransform>() as RectTransform;
+		var rectTransform = this.GetComponent<RectTransform>();
 		rectTransform.sizeDelta = new Vector2(833, currentY);
 
 		_lastPosition = 1.0f;

@@ -77,10 +77,10 @@ public class rootMainGame :
             string lastScenarioFlg = global::_SenarioPlayer.Instance.getSenarioFlg();
             bool firstPlay = global::_Global.Instance._firstPlay;
             //--------------------------------
-            bool finalScene = (-1 != lastScenarioFlg.IndexOf("finalScene"))? true: false;
-            bool subScene = (-1 != lastScenarioFlg.IndexOf("normalEnd") || -1 != lastScenarioFlg.IndexOf("happyEnd"))? true: false;
-            bool lastFinalScene = (finalScene && info.capterNumber == 1)? true: false;
-            bool lastNormalScene = (info.capterNumber == 1 && info.scriptNumber == 0)? true: false;
+            bool finalScene = (-1 != lastScenarioFlg.IndexOf("finalScene"));
+            bool subScene = (-1 != lastScenarioFlg.IndexOf("normalEnd") || -1 != lastScenarioFlg.IndexOf("happyEnd"));
+            bool lastFinalScene = (finalScene && info.capterNumber == 1);
+            bool lastNormalScene = (info.capterNumber == 1 && info.scriptNumber == 0);
             // Order matters here. First play wins over everything. A final scene with an ending
             // flag goes to the end roll before the chapter-end cases are checked.
             if (firstPlay) {

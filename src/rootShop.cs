@@ -75,8 +75,8 @@ public class rootShop : MonoBehaviour {
 		ProductCatalog catalog = ProductCatalog.LoadDefaultCatalog();
 		
 		foreach (ProductCatalogItem item in catalog.allProducts) {
-			GameObject buttonObject = Instantiate(_shopUnit).gameObject;
-			buttonObject.gameObject.name = "frame_" + item.id;
+			GameObject buttonObject = Instantiate(_shopUnit);
+			buttonObject.name = "frame_" + item.id;
 			buttonObject.transform.SetParent(_content.transform);
 			buttonObject.transform.localScale = new Vector3(1f,1f,1f);
 			
