@@ -73,9 +73,9 @@ public class rootMainGame :
  
             //--------------------------------
             PotalScript potalScript = PotalScript.Instance;
-            SenarioStepInfo info = global::_SenarioPlayer.Instance.getSenarioStepInfo();
-            string lastScenarioFlg = global::_SenarioPlayer.Instance.getSenarioFlg();
-            bool firstPlay = global::_Global.Instance._firstPlay;
+            SenarioStepInfo info = _SenarioPlayer.Instance.getSenarioStepInfo();
+            string lastScenarioFlg = _SenarioPlayer.Instance.getSenarioFlg();
+            bool firstPlay = _Global.Instance._firstPlay;
             //--------------------------------
             bool finalScene = (-1 != lastScenarioFlg.IndexOf("finalScene"));
             bool subScene = (-1 != lastScenarioFlg.IndexOf("normalEnd") || -1 != lastScenarioFlg.IndexOf("happyEnd"));
@@ -90,15 +90,15 @@ public class rootMainGame :
                 potalScript.setViaLoading(false);
                 potalScript.changeScene(gameEndScene, Color.white, string.Empty, false);
             } else if (lastFinalScene) {
-                global::_Global.Instance.SET_CLEAR1_LUCKY_STEP(info.actorName, 1);
-                global::_Global.Instance._clear1ReviewStep = 1;
+                _Global.Instance.SET_CLEAR1_LUCKY_STEP(info.actorName, 1);
+                _Global.Instance._clear1ReviewStep = 1;
                 potalScript.setViaLoading(false);
                 potalScript.changeScene(capterEndScene);
             } else if (finalScene) {
                 potalScript.setViaLoading(false);
                 potalScript.changeScene(capterEndScene);
             } else if (lastNormalScene) {
-                global::_Global.Instance._clearFirst = 1;
+                _Global.Instance._clearFirst = 1;
                 potalScript.setViaLoading(true);
                 potalScript.changeScene(nextScene);
             } else {
@@ -192,7 +192,7 @@ public class rootMainGame :
         Text bodyTextTmp1 = _bodyText.GetComponent<Text> ();
         bodyTextTmp1.fontSize = localizeText.mainGameMessageFontSize;
         //-----------
-		if (global::_Global.Instance._firstPlay)
+		if (_Global.Instance._firstPlay)
 		{
 			// This menu entry is hidden during first play.
 			Transform menu4 = _CanvasMenu.transform.FindChild("ButtonMenu4");
@@ -223,12 +223,12 @@ public class rootMainGame :
         }
         // The end check comes before fetching units, so no new line starts after the scenario has
         // ended.
-        if (global::_SenarioPlayer.Instance.isEnd()) {
-            global::_SenarioPlayer.Instance.senarioEnd();
+        if (_SenarioPlayer.Instance.isEnd()) {
+            _SenarioPlayer.Instance.senarioEnd();
             this.gotoNextScene();
             return;
         }
-        List<ScriptUnit> list = global::_SenarioPlayer.Instance.runningScript(ref _CanvasSelect, _testTextBox);
+        List<ScriptUnit> list = _SenarioPlayer.Instance.runningScript(ref _CanvasSelect, _testTextBox);
         if (0 < list.Count) {
             // A non-empty batch counts as empty until a unit with body text clears this. An empty
             // batch then steps on by itself below.
@@ -324,7 +324,7 @@ public class rootMainGame :
                 } else {
                     // Resetting the timer gives auto-play its full 1 s wait after the next line.
                     _autoPlayTimer = 0;
-                    global::_SenarioPlayer.Instance.senarioStep();
+                    _SenarioPlayer.Instance.senarioStep();
                 }
                 MainGameIconScript iconScript = _nextIcon.GetComponent<MainGameIconScript>();
                 if (null != iconScript) {

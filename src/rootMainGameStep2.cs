@@ -27,12 +27,12 @@ public class rootMainGameStep2 : MonoBehaviour {
             // then the higher script number is kept. For example, a save at chapter 2 script 5
             // that enters chapter 3 script 1 becomes 3/1. Replaying an earlier chapter changes nothing.
             if (saveCapter < info.capterNumber) {
-                global::_Global.Instance.SET_REACH_CAPTER(info.actorName, info.capterNumber);
-                global::_Global.Instance.SET_REACH_SCRIPT_NUMBER(info.actorName, 0);
+                _Global.Instance.SET_REACH_CAPTER(info.actorName, info.capterNumber);
+                _Global.Instance.SET_REACH_SCRIPT_NUMBER(info.actorName, 0);
 			}
             int saveNum = gbl.GET_REACH_SCRIPT_NUMBER(info.actorName);
             if (saveCapter <= info.capterNumber && saveNum < info.scriptNumber) {
-                global::_Global.Instance.SET_REACH_SCRIPT_NUMBER(info.actorName, info.scriptNumber);
+                _Global.Instance.SET_REACH_SCRIPT_NUMBER(info.actorName, info.scriptNumber);
 			}
  
 			if (0 < USE_NORMAL_DIAMOND) {
@@ -40,18 +40,18 @@ public class rootMainGameStep2 : MonoBehaviour {
 				// Cleared before the subtraction, so the spend is applied only once.
 				USE_NORMAL_DIAMOND = 0;
 				int normalDiamond = _Global.Instance.GET_NORMAL_DIAMOND();
-				global::_Global.Instance.SET_NORMAL_DIAMOND(normalDiamond - useCount);
+				_Global.Instance.SET_NORMAL_DIAMOND(normalDiamond - useCount);
 			}
 			if (0 < USE_PURCHASE_DIAMOND) {
 				int useCount2 = USE_PURCHASE_DIAMOND;
 				USE_PURCHASE_DIAMOND = 0;
 				int purchaseDiamond = _Global.Instance.GET_PURCHASE_DIAMOND();
-				global::_Global.Instance.SET_PURCHASE_DIAMOND(purchaseDiamond - useCount2);
+				_Global.Instance.SET_PURCHASE_DIAMOND(purchaseDiamond - useCount2);
 			}
 			// Saves only after both progress and gem changes are set.
-			global::_Global.Instance.SAVE(true);
+			_Global.Instance.SAVE(true);
 
-			string lastScenarioFlg = global::_SenarioPlayer.Instance.getSenarioFlg();
+			string lastScenarioFlg = _SenarioPlayer.Instance.getSenarioFlg();
 			if (-1 != lastScenarioFlg.IndexOf("firstScene")) {
 				potalScript.changeScene("story");
 			} else {
