@@ -285,12 +285,11 @@ public class _SenarioPlayer : MonoBehaviour {
 				return unitList;
 			}
 			
-			ScriptUnit candidateTmp = _script[_currentScriptStep];
-			candidate = candidateTmp;
+			candidate = _script[_currentScriptStep];
 			
-			unitList.Add (candidateTmp);
-			if (candidateTmp.jumpTo != 0) {
-				jumpCallback(candidateTmp.jumpTo, 0);
+			unitList.Add (candidate);
+			if (candidate.jumpTo != 0) {
+				jumpCallback(candidate.jumpTo, 0);
 			} else {
 				break;
 			}
@@ -505,20 +504,20 @@ public class _SenarioPlayer : MonoBehaviour {
 	/// throws, and so does a repeated key. Text after a second '=' is dropped.
 	/// </summary>
 	private Dictionary<string, string> loadSwapRuleFromFile(string filePath) {
-		string aaa = Utility.LOAD(filePath);
+		string content = Utility.LOAD(filePath);
 		
-		string [] arrays = aaa.Split('\n');
+		string [] arrays = content.Split('\n');
 		Dictionary<string, string> dic  = new Dictionary<string, string>();
 		foreach(string txt in arrays){
-			string [] aa = txt.Split('=');
-			if(aa.Length<2){
+			string [] keyValue = txt.Split('=');
+			if(keyValue.Length<2){
 				throw new System.Exception("error [1]");
 			}
 			
-			if(dic.ContainsKey(aa[0])){
+			if(dic.ContainsKey(keyValue[0])){
 				throw new System.Exception("error [2]");
 			}
-			dic.Add(aa[0], aa[1]);
+			dic.Add(keyValue[0], keyValue[1]);
 		}				
 
 		return dic;
@@ -536,11 +535,10 @@ public class _SenarioPlayer : MonoBehaviour {
 
 		SenarioStepInfo step = _currentStepInfo;
 		string actorName = step.actorName;
-		int caprer = step.capterNumber;
+		int capterNumber = step.capterNumber;
 		int scriptNumber = step.scriptNumber;
-		int line = lineNumber;
-		int orgItem = _Global.Instance.GET_SELECTED_ITEM(actorName, caprer, scriptNumber, line);
-		_Global.Instance.SET_SELECTED_ITEM(actorName, caprer, scriptNumber, line, orgItem | item);
+		int orgItem = _Global.Instance.GET_SELECTED_ITEM(actorName, capterNumber, scriptNumber, lineNumber);
+		_Global.Instance.SET_SELECTED_ITEM(actorName, capterNumber, scriptNumber, lineNumber, orgItem | item);
 	}
 
 	/// <summary>
@@ -555,10 +553,9 @@ public class _SenarioPlayer : MonoBehaviour {
 		
 		SenarioStepInfo step = _currentStepInfo;
 		string actorName = step.actorName;
-		int caprer = step.capterNumber;
+		int capterNumber = step.capterNumber;
 		int scriptNumber = step.scriptNumber;
-		int line = lineNumber;
-		int orgItem = _Global.Instance.GET_SELECTED_ITEM(actorName, caprer, scriptNumber, line);
+		int orgItem = _Global.Instance.GET_SELECTED_ITEM(actorName, capterNumber, scriptNumber, lineNumber);
 		return (0 != (orgItem & item));
 	}
 }
