@@ -178,8 +178,8 @@ public class rootMainGame :
         UI (_endPopup, true);
         string[] lines = Utility.LOAD_LINE(localizeText.FILENAME_xlsx_story_end, 0);
         // Every "、" in the second item becomes a line break.
-        string textTmp1 = Utility.LIST_ITEM(lines, 1).Replace("、", "\n");
-        Utility.setComponentText(_endPopupText.gameObject, textTmp1);
+        string endText = Utility.LIST_ITEM(lines, 1).Replace("、", "\n");
+        Utility.setComponentText(_endPopupText.gameObject, endText);
     }
     public void closeEndPopup() {
         UI (_endPopup, false);
@@ -189,8 +189,8 @@ public class rootMainGame :
     void Start()
     {
         //----------
-        Text bodyTextTmp1 = _bodyText.GetComponent<Text> ();
-        bodyTextTmp1.fontSize = localizeText.mainGameMessageFontSize;
+        Text bodyText = _bodyText.GetComponent<Text> ();
+        bodyText.fontSize = localizeText.mainGameMessageFontSize;
         //-----------
 		if (_Global.Instance._firstPlay)
 		{
@@ -370,9 +370,9 @@ public class rootMainGame :
 
 	}
     IEnumerator FadeIn(Color color) {
-        Image tmp1 = Utility.getChildComponent<Image>(_CanvasFade, "fadePanel");
+        Image fadePanel = Utility.getChildComponent<Image>(_CanvasFade, "fadePanel");
         color.a = 1;
-        tmp1.color = color;
+        fadePanel.color = color;
         _CanvasFade.SetActive(true);
         while (true) {
             // delta scales the step to a 60 fps frame. At 30 fps, delta is 2, so alpha moves 0.04
@@ -381,32 +381,32 @@ public class rootMainGame :
             color.a -= FADE_SPEED * delta;
             if (color.a <= 0.0f) {
                 color.a = 0.0f;
-                tmp1.color = color;
+                fadePanel.color = color;
                 // FadeIn hides the canvas at the end. FadeOut leaves the panel opaque and active
                 // until a later FadeIn.
                 _CanvasFade.SetActive(false);
                 break;
             }
-            tmp1.color = color;
+            fadePanel.color = color;
             yield return new WaitForEndOfFrame();
         }
         _fade = false;
         yield break;
     }
     IEnumerator FadeOut(Color color) {
-        Image tmp1 = Utility.getChildComponent<Image>(_CanvasFade, "fadePanel");
+        Image fadePanel = Utility.getChildComponent<Image>(_CanvasFade, "fadePanel");
         color.a = 0;
-        tmp1.color = color;
+        fadePanel.color = color;
         _CanvasFade.SetActive(true);
         while (true) {
             float delta = (Time.deltaTime / 0.016666668f);
             color.a += FADE_SPEED * delta;
             if (1.0f <= color.a) {
                 color.a = 1.0f;
-                tmp1.color = color;
+                fadePanel.color = color;
                 break;
             }
-            tmp1.color = color;
+            fadePanel.color = color;
             yield return new WaitForEndOfFrame();
         }
         _fade = false;
