@@ -62,7 +62,7 @@ public class localizeText {
 	/// </summary>
 	public static string FILENAME_image_list = "cafe_list.xlsx_scene.script";
     public static string FILENAME_xlsx_chara = "cafe_textlist.xlsx_chara.script";
-    public static string FILENAME_xlsx_xlsx_clear_share = "cafe_textlist.xlsx_clear_share.script";
+    public static string FILENAME_xlsx_clear_share = "cafe_textlist.xlsx_clear_share.script";
     public static string FILENAME_xlsx_heroine_name = "cafe_textlist.xlsx_heroine_name.script";
     public static string FILENAME_xlsx_lucky_share = "cafe_textlist.xlsx_lucky_share.script";
     public static string FILENAME_xlsx_push = "cafe_textlist.xlsx_push.script";

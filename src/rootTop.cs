@@ -180,7 +180,7 @@ public class rootTop : MonoBehaviour {
 	public void reviewShare(string serviceType) {
 		closeReviewUI();
 		
-		string[] L = Utility.LOAD_LINE(localizeText.FILENAME_xlsx_xlsx_clear_share, 0);
+		string[] L = Utility.LOAD_LINE(localizeText.FILENAME_xlsx_clear_share, 0);
 		string text = Utility.LIST_ITEM(L, 1);
 		
 		_blackPanel.SetActive(true);
