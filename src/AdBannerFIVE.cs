@@ -203,15 +203,15 @@ public class AdBannerFIVE : _Ad_Interface {
 		if(FIVEbanner != null){
 			
 			bool state = true;
-			AdBannerFIVElistener _FIVElistener = 
+			AdBannerFIVElistener listener = 
 				FIVEbanner.GetListener() as AdBannerFIVElistener;
 			
 
-			if(_FIVElistener == null)state = false;
+			if(listener == null)state = false;
 			
 			
-			if(_FIVElistener != null){
-			if(_FIVElistener.isError())state = false;
+			if(listener != null){
+			if(listener.isError())state = false;
 			}
 
 
@@ -271,14 +271,14 @@ public class AdBannerFIVE : _Ad_Interface {
 			
 			
 			
-			AdBannerFIVElistener _FIVElistener = 
+			AdBannerFIVElistener listener = 
 				FIVEbanner.GetListener() as AdBannerFIVElistener;
 			
-			if(_FIVElistener == null){
+			if(listener == null){
 				_successState = -1;
 				return;
 			}
-			if(_FIVElistener.isError()){
+			if(listener.isError()){
 				_successState = -1;	
 				return;
 			}

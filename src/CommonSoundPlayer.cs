@@ -163,7 +163,7 @@ public class CommonSoundPlayer : MonoBehaviour {
 	}
 	
 	public
-	int Conut{
+	int Count{
 		get{ return _clips.Count; }
 	}
 	

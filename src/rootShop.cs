@@ -32,7 +32,7 @@ public class rootShop : MonoBehaviour {
 		obj.GetComponent<Animator>().SetBool("open", flg);
 	}
 
-	private void clac(GameObject textbox, GameObject scrollView) {
+	private void fitScrollText(GameObject textbox, GameObject scrollView) {
 		Text text = textbox.GetComponent<Text>();
 		Transform parent = textbox.transform.parent;
 		GridLayoutGroup glg = parent.GetComponent<GridLayoutGroup>();
@@ -44,7 +44,7 @@ public class rootShop : MonoBehaviour {
 	void Start () {
 		if (localizeText.langID == 0) {
 			Utility.setComponentText(_textTOKUSYO, Utility.LOAD("textlist.xlsx_tokusyouhou.script").Replace(",",string.Empty));
-			clac(_textTOKUSYO, _scrollviewTOKUSYO);
+			fitScrollText(_textTOKUSYO, _scrollviewTOKUSYO);
 			_tokusyoButton.SetActive(true);
 		} else {
 			_tokusyoButton.SetActive(false);
@@ -213,7 +213,7 @@ public class rootShop : MonoBehaviour {
 	void Update () {
 		if(_chkTimer <= 1.0f) {
 			_chkTimer += Time.deltaTime;
-			clac(_textTOKUSYO, _scrollviewTOKUSYO);
+			fitScrollText(_textTOKUSYO, _scrollviewTOKUSYO);
 		}
 		
 		Utility.setComponentText(_diamond, "×" + _Global.Instance.GET_PURCHASE_DIAMOND());

@@ -183,8 +183,8 @@ public class rootTopDiamond : MonoBehaviour
 
 		closePopupUI();
 
-		string[] inonyakutei = Utility.LOAD_LINE(localizeText.FILENAME_xlsx_lucky_share,0);
-		string text = Utility.LIST_ITEM(inonyakutei,1).Replace("[R]","\n");
+		string[] lines = Utility.LOAD_LINE(localizeText.FILENAME_xlsx_lucky_share,0);
+		string text = Utility.LIST_ITEM(lines,1).Replace("[R]","\n");
 
 		_rootTop._blackPanel.SetActive(true);
 		PotalScript.Instance.shareWithScreenShot(serviceType,text,_ADspotID.storeURL,string.Empty,
